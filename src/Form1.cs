@@ -123,7 +123,7 @@ namespace WordTree
 			this.prozentDerVorkommnisseToolStripMenuItem4 = new System.Windows.Forms.ToolStripMenuItem();
 			this.prozentDerVorkommnisseToolStripMenuItem5 = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
-			this.panel1 = new WordTree.SelfDrawPanel();
+			this.panel1 = new SelfDrawPanel();
 			this.menuStrip1.SuspendLayout();
 			this.SuspendLayout();
 			// 

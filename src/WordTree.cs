@@ -188,11 +188,13 @@ namespace WordTree
         //1: alphabetisch
         //2: nach HŠufigkeit des Wortes
 
+        public enum SortingOrder { Creational = 0, Alphabetical = 1, Frequency = 2 }
+
         public static int sortMode;
-        public void resort(int mode)
+        public void resort(SortingOrder mode)
         {
-            sortMode = mode;
-            root.resort(mode);
+            sortMode = (int)mode;
+            root.resort((int)mode);
         }
 
         public void createFrequencySorting()
