@@ -488,7 +488,7 @@ namespace WordTree
             {
                 string[] words;
                 // The capturing groups make Regex.Split return the separators as entries too.
-                // Entries that are empty or begin with a space are dropped afterwards. Captured
+                // Entries that are empty or begin with white space are dropped afterwards. Captured
                 // punctuation such as "." or "," is kept as a word.
                 String splitExpression = @"(\.)|(,)|(\s+)|(\n+)|(\r+)|(;)|(:)|(\()|(\))";
                 Regex stringRegex = new Regex(splitExpression);
@@ -496,7 +496,7 @@ namespace WordTree
                 List<string> cleanedWordList = new List<string>(words.Length);
                 foreach (var word in words)
                 {
-                    if (word.Length == 0 || word[0] == ' ') continue;
+                    if (word.Length == 0 || char.IsWhiteSpace(word[0])) continue;
                     cleanedWordList.Add(word);
                 }
                 words = cleanedWordList.ToArray();
@@ -587,7 +587,7 @@ namespace WordTree
                 List<string> cleanedWordList = new List<string>(words.Length);
                 foreach(var word in words)
                 {
-                    if (word.Length == 0 || word[0] == ' ') continue;
+                    if (word.Length == 0 || char.IsWhiteSpace(word[0])) continue;
                     cleanedWordList.Add(word);
                 }
                 words = cleanedWordList.ToArray();

@@ -54,6 +54,18 @@ namespace WordTree.Tests
         }
 
         [Fact]
+        public void LineBreaksAreNoWordsAndAPhraseOverALineBreakIsFound()
+        {
+            Open(Text);
+            Register register = Get<Register>(form, "register");
+            Assert.Empty(register.search(new[] { "\r\n" }));
+            Assert.Empty(register.search(new[] { "\n" }));
+            Search("sat on");
+            Assert.Equal(3, Tree.root.leafCount);
+            Assert.DoesNotContain(Nodes(Tree.root), n => n.getWord().Trim().Length == 0);
+        }
+
+        [Fact]
         public void ClickOnAWordNarrowsTheTreeToThePathUpToIt()
         {
             Open(Text);
