@@ -50,6 +50,7 @@ namespace WordTree
         private System.Windows.Forms.ToolStripMenuItem prozentDerVorkommnisseToolStripMenuItem5;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
         private System.Windows.Forms.ToolStripMenuItem prozentDerVorkommnisseToolStripMenuItem4;
+        private System.Windows.Forms.ToolStripMenuItem leafCountAnzeigenToolStripMenuItem;
 
         WordTree wordTree;
         WordTree newWordTree;
@@ -123,6 +124,7 @@ namespace WordTree
 			this.prozentDerVorkommnisseToolStripMenuItem4 = new System.Windows.Forms.ToolStripMenuItem();
 			this.prozentDerVorkommnisseToolStripMenuItem5 = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
+			this.leafCountAnzeigenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.panel1 = new SelfDrawPanel();
 			this.menuStrip1.SuspendLayout();
 			this.SuspendLayout();
@@ -201,7 +203,8 @@ namespace WordTree
             this.zurWurzelSpringenToolStripMenuItem,
             this.ganzenBaumZeigenToolStripMenuItem,
             this.toolStripSeparator1,
-            this.zeigeNurKnotenMitToolStripMenuItem});
+            this.zeigeNurKnotenMitToolStripMenuItem,
+            this.leafCountAnzeigenToolStripMenuItem});
 			this.ansichtToolStripMenuItem.Name = "ansichtToolStripMenuItem";
 			this.ansichtToolStripMenuItem.Size = new System.Drawing.Size(54, 20);
 			this.ansichtToolStripMenuItem.Text = "Ansicht";
@@ -423,6 +426,13 @@ namespace WordTree
 			// 
 			this.toolStripMenuItem2.Name = "toolStripMenuItem2";
 			this.toolStripMenuItem2.Size = new System.Drawing.Size(217, 6);
+			// 
+			// leafCountAnzeigenToolStripMenuItem
+			// 
+			this.leafCountAnzeigenToolStripMenuItem.Name = "leafCountAnzeigenToolStripMenuItem";
+			this.leafCountAnzeigenToolStripMenuItem.Size = new System.Drawing.Size(213, 22);
+			this.leafCountAnzeigenToolStripMenuItem.Text = "Leaf Count anzeigen";
+			this.leafCountAnzeigenToolStripMenuItem.Click += new System.EventHandler(this.leafCountAnzeigenToolStripMenuItem_Click);
 			// 
 			// panel1
 			// 

@@ -209,6 +209,22 @@ namespace WordTree.Tests
         }
 
         [Fact]
+        public void LeafCountMenuItemTogglesTheCounts()
+        {
+            Open(Text);
+            Search("The");
+            Bitmap plain = Screen();
+            ToolStripMenuItem item = Get<ToolStripMenuItem>(form, "leafCountAnzeigenToolStripMenuItem");
+            Assert.Contains(item, Get<ToolStripMenuItem>(form, "ansichtToolStripMenuItem").DropDownItems.Cast<ToolStripItem>());
+            item.PerformClick();
+            Assert.True(WordTree.showLeafCount);
+            Assert.False(SameImage(plain, Screen()));
+            item.PerformClick();
+            Assert.False(WordTree.showLeafCount);
+            Assert.True(SameImage(plain, Screen()));
+        }
+
+        [Fact]
         public void BeendenClosesTheWindow()
         {
             Call("beendenToolStripMenuItem_Click");
