@@ -183,7 +183,7 @@ namespace WordTree
             float currentChildrenLeafCount = 1;
             foreach (Node child in currentChildren)
             {
-                if (child.children.Count > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
+                if (child.leafCount > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
             }
 
             IEnumerator<Node> it = currentChildren.GetEnumerator();
@@ -412,7 +412,7 @@ namespace WordTree
             float currentChildrenLeafCount = 1;
             foreach (Node child in currentChildren)
             {
-                if (child.children.Count > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
+                if (child.leafCount > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
             }
             for (int i = 0; i < children.Count; i++)
             {

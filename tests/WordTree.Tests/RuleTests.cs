@@ -91,6 +91,22 @@ namespace WordTree.Tests
         }
 
         [Fact]
+        public void ForkChildWithMoreLeavesIsDrawnLarger()
+        {
+            WordTree tree = new WordTree("a b x y .");
+            tree.addSentence("a b x z .");
+            tree.addSentence("a b x w .");
+            tree.addSentence("a c d .");
+            tree.createFrequencySorting();
+            tree.calcRootPosition();
+            OpenDisplayList list = new OpenDisplayList();
+            tree.render(g, 600, 400, 1f, 0, 0, list, false, false);
+            float b = list.Texts.First(t => t.word == "b").sourceFontsize;
+            float c = list.Texts.First(t => t.word == "c").sourceFontsize;
+            Assert.True(b > c);
+        }
+
+        [Fact]
         public void ClickOutsideEveryWordHitsNothing()
         {
             WordTree tree = new WordTree("a b .");
