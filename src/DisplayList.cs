@@ -123,13 +123,15 @@ namespace WordTree
 
             foreach (DisplayNodeText node in listWords)
             {
-                Font f = new Font(WordTree.font.FontFamily, node.currentFontsize * zoomFactor);
+                // Words whose scaled size has dropped to 0.5 or less are skipped before a Font is
+                // built, so shrinking words disappear instead of being drawn, and a size of 0 (a
+                // word rendered before update) never reaches the Font constructor.
+                if (node.currentFontsize * zoomFactor <= 0.5) continue; //Schrift kann sanft verschwinden
                 Point cpb = new Point((int)((node.currentBeginX - zoomWindowLeft) * zoomFactor + w2),
                     (int)((node.currentBeginY - zoomWindowTop) * zoomFactor + h2));
-                // Words whose scaled size has dropped to 0.5 or less are skipped, so shrinking
-                // words disappear instead of being drawn.
-                if (f.Size > 0.5) //Schrift kann sanft verschwinden
-                    g.DrawString(node.word, f, new SolidBrush(Color.Black), cpb);
+                using (Font f = new Font(WordTree.font.FontFamily, node.currentFontsize * zoomFactor))
+                using (SolidBrush brush = new SolidBrush(Color.Black))
+                    g.DrawString(node.word, f, brush, cpb);
             }
 
             foreach (DisplayNodeBezier node in listBeziers)
@@ -156,7 +158,7 @@ namespace WordTree
 
                 // Alpha 80 draws the connecting lines translucent, so overlapping curves stay
                 // readable.
-                g.DrawBezier(new Pen(new SolidBrush(Color.FromArgb(80, Color.Red))), cpb, cpc1, cpc2, cpe);
+                using (Pen pen = new Pen(Color.FromArgb(80, Color.Red))) g.DrawBezier(pen, cpb, cpc1, cpc2, cpe);
             }
 
         }

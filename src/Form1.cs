@@ -491,9 +491,9 @@ namespace WordTree
 
         private void rebuildWordTree()
         {            
-            // This method runs on a worker thread started from textBox_KeyPress. That is why label
-            // updates go through Invoke. WordTree.busy marks the span in which the tree fields are
-            // being replaced.
+            // This method runs on the UI thread, from textBox_KeyPress and button3_Click, so paint
+            // never sees a half-built tree; Invoke then runs the label updates at once.
+            // WordTree.busy marks the span in which the tree fields are being replaced.
             if (register != null)
             {
                 string[] words;
@@ -605,8 +605,8 @@ namespace WordTree
                 // A new file replaces the register and clears the tree, so paint shows the
                 // register's top words until the next search.
                 register = new Register(words);
-                Graphics g = panel1.CreateGraphics();
-                register.renderTopWords(g, panel1.Width - 1, panel1.Height - 1);
+                using (Graphics g = panel1.CreateGraphics())
+                    register.renderTopWords(g, panel1.Width - 1, panel1.Height - 1);
                 wordTree = null;
                 panel1.Invalidate();
             }
@@ -854,6 +854,7 @@ namespace WordTree
                         {
                             wordTree = newWordTree;
                             wordTreeUncut = wordTree;
+                            currentSearchString = newSearchString;
                         }
                         panel1.Invalidate();
                     }
@@ -867,7 +868,7 @@ namespace WordTree
             if (e.KeyChar == ' ' || e.KeyChar == '\r')
             {
                 while (WordTree.busy);
-                new Thread(new ThreadStart(rebuildWordTree)) { Priority = ThreadPriority.Lowest }.Start();
+                rebuildWordTree();
             }
         }
 
@@ -923,7 +924,8 @@ namespace WordTree
             string[] words = sf.searchStringTextBox.Text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length > 0 && wordTree != null)
             {
-                wordTree.render(panel1.CreateGraphics(), panel1.Width - 1, panel1.Height - 1, zoomFactor, zoomWindowLeft, zoomWindowTop, new DisplayList(), false, false);
+                using (Graphics g = panel1.CreateGraphics())
+                    wordTree.render(g, panel1.Width - 1, panel1.Height - 1, zoomFactor, zoomWindowLeft, zoomWindowTop, new DisplayList(), false, false);
                 searchPositions = wordTree.searchWord(words[0]);
                 // The cursor starts at -1, so the first gotoNextSearchPosition call lands on hit
                 // 0.

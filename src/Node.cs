@@ -414,10 +414,10 @@ namespace WordTree
             {
                 if (child.leafCount > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
             }
-            for (int i = 0; i < children.Count; i++)
+            for (int i = 0; i < currentChildren.Count; i++)
             {
 
-                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, currentChildren.ElementAt(i).leafCount) / this.leafCount; // Hšhe der WortblŠtter zueinander
+                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, currentChildren.ElementAt(i).leafCount) / Math.Max(1, this.leafCount); // Hšhe der WortblŠtter zueinander
 
                 Single yTmp = yCurrent;
                 yCurrent = yTmp + yHeightLeaf;
@@ -426,7 +426,7 @@ namespace WordTree
                 Font f;
                 PointF wordPosition;
 
-                if (children.Count == 1)
+                if (currentChildren.Count == 1)
                 {
                     wordFont = new Font(WordTree.font.FontFamily, parentFontSize);
                     f = new Font(WordTree.font.FontFamily, wordFont.SizeInPoints * zoomFactor);
@@ -450,7 +450,7 @@ namespace WordTree
                                               (int)((wordPosition.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight)
                                            );
 
-                float wordLength = g.MeasureString(currentChildren.ElementAt(i).getWord(), wordFont).Width;
+                float wordLength = g.MeasureString(currentChildren.ElementAt(i).getWord() + " ", wordFont).Width;
                 float wordLengthZoomed = g.MeasureString(currentChildren.ElementAt(i).getWord(), f).Width;
 
                 // Only on-screen words can be hit, but the subtrees below are still searched.

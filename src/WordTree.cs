@@ -111,7 +111,7 @@ namespace WordTree
             zoomWindowLeft += halfScreenX;
             zoomWindowTop += halfScreenY;
 
-            if(visible) g.DrawRectangle(new Pen(WordTree.brush), 0,0,xMax, panelHeight);
+            if(visible) using (Pen pen = new Pen(WordTree.brush)) g.DrawRectangle(pen, 0,0,xMax, panelHeight);
 
             Font f = new Font(WordTree.font.FontFamily, WordTree.font.SizeInPoints);
             Font zoomedFont = new Font(f.FontFamily, f.SizeInPoints * zoomFactor);
@@ -141,6 +141,9 @@ namespace WordTree
 
             int textLength = TextRenderer.MeasureText(root.getWord(), f).Width; 
             root.drawAllChildren(g, this, new Point(rootPosition.X, rootPosition.Y + (int)(f.GetHeight() / 2)), textLength, rootY + 0, rootY + maxHeight, WordTree.font.Size, zoomFactor, zoomWindowLeft, zoomWindowTop, halfScreenX, halfScreenY, false, displayList, visible, drawMarkedChildrenAlpha);
+            f.Dispose();
+            zoomedFont.Dispose();
+            black.Dispose();
 
         }
 

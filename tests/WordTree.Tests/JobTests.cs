@@ -42,14 +42,12 @@ namespace WordTree.Tests
             Label label = Get<Label>(form, "labelFound");
             box.Text = "cat sat";
             Call("textBox_KeyPress", new KeyPressEventArgs('\r'));
-            for (int i = 0; i < 500 && Tree == null; i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.Equal("cat", Tree.root.getWord());
             Assert.Equal(2, Tree.root.leafCount);
             Assert.Same(Tree, TreeUncut);
 
             box.Text = "Elefant";
             Call("textBox_KeyPress", new KeyPressEventArgs('\r'));
-            for (int i = 0; i < 500 && label.Text == ""; i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.Equal("Nichts gefunden!", label.Text);
         }
 

@@ -119,6 +119,32 @@ namespace WordTree.Tests
             Assert.Same(tree.root, tree.lastSplitNode);
         }
 
+        static LinkedList<string> ClickOn(Graphics g, WordTree tree, Node node)
+        {
+            PointF at = node.getLastPosition();
+            return tree.getSubtreeStringList(g, (int)at.X + 3, (int)at.Y + 5, 600, 400, 1f, 0, 0);
+        }
+
+        [Fact]
+        public void ClickHitsTheWordWhereItIsDrawn()
+        {
+            WordTree tree = new WordTree("a b");
+            tree.addSentence("a b c");
+            tree.calcRootPosition();
+            tree.render(g, 600, 400, 1f, 0, 0, null, true, false);
+            Assert.Equal(new[] { "a", "b", "c" }, ClickOn(g, tree, tree.root.children.First.Value.children.First.Value));
+
+            tree = new WordTree("a b .");
+            tree.createFrequencySorting();
+            tree.resort(WordTree.SortingOrder.Frequency);
+            tree.addSentence("a c .");
+            tree.calcRootPosition();
+            WordTree.bezierScaling = 1;
+            tree.render(g, 600, 400, 1f, 0, 0, null, true, false);
+            Assert.Equal(new[] { "a", "b" }, ClickOn(g, tree, tree.root.children.First.Value));
+            Assert.Null(tree.getSubtreeStringList(g, 590, 390, 600, 400, 1f, 0, 0));
+        }
+
         [Fact]
         public void AnimationMovesMatchedWordsAndShrinksTheRest()
         {
@@ -129,6 +155,7 @@ namespace WordTree.Tests
             target.addSourceTextElement(new DisplayNodeText("a", new PointF(40, 20), 30));
             source.mergeTargetList(target);
             Assert.Empty(target.Texts);
+            source.render(g, 600, 400, 1f, 0, 0);
 
             source.update(0.5f);
             DisplayNodeText a = source.Texts.First.Value, b = source.Texts.Last.Value;
