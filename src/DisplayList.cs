@@ -130,8 +130,7 @@ namespace WordTree
                 Point cpb = new Point((int)((node.currentBeginX - zoomWindowLeft) * zoomFactor + w2),
                     (int)((node.currentBeginY - zoomWindowTop) * zoomFactor + h2));
                 using (Font f = new Font(WordTree.font.FontFamily, node.currentFontsize * zoomFactor))
-                using (SolidBrush brush = new SolidBrush(Color.Black))
-                    g.DrawString(node.word, f, brush, cpb);
+                    g.DrawString(node.word, f, WordTree.brush, cpb);
             }
 
             foreach (DisplayNodeBezier node in listBeziers)
