@@ -17,7 +17,7 @@ namespace WordTree
         /// Set through WordTree.markSubtree. When drawMarkedChildrenAlpha is passed to
         /// drawAllChildren, marked nodes are drawn faded and unmarked nodes at full opacity.
         /// </summary>
-        public bool doNotInsertIntoDisplayList = false; //Variable bestimmt, ob Knoten und Subtree ins DisplayList eingefŸgt werden soll
+        public bool doNotInsertIntoDisplayList = false; //Variable bestimmt, ob Knoten und Subtree ins DisplayList eingefügt werden soll
         private string word;
         public LinkedList<Node> children;
         private LinkedList<Node> alphabeticallySortedChildren;
@@ -100,7 +100,7 @@ namespace WordTree
             LinkedListNode<Node> tmp = alphabeticallySortedChildren.First;
             while (tmp != null)
             {
-                if (tmp.Value.getWord().CompareTo(node.getWord()) > 0) //Zeichenkette ist grš§er
+                if (tmp.Value.getWord().CompareTo(node.getWord()) > 0) //Zeichenkette ist größer
                 {
                     // children.Last.Value is the node appended just above.
                     alphabeticallySortedChildren.AddBefore(tmp, children.Last.Value);
@@ -191,7 +191,7 @@ namespace WordTree
             {
                 // Example: band 300, this.leafCount 6, child leafCount 2 gives 100. Math.Max keeps
                 // leaves at one share and avoids dividing by zero.
-                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, it.Current.leafCount) / Math.Max(1, this.leafCount); // Hšhe der WortblŠtter zueinander
+                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, it.Current.leafCount) / Math.Max(1, this.leafCount); // Höhe der Wortblätter zueinander
 
                 Single yTmp = yCurrent;
                 yCurrent = yTmp + yHeightLeaf;
@@ -259,7 +259,7 @@ namespace WordTree
                     // = 7; result 17.8.
                     if (WordTree.fontSizeCoding == 1)
                     {
-                        //FontgrŲsse initial smaller -> gro§es Wort entsteht:
+                        //Fontgrösse initial smaller -> großes Wort entsteht:
                         wordFont = new Font(WordTree.font.FontFamily, parentFontSize * WordTree.fontScale);
                         wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, it.Current.leafCount) / currentChildrenLeafCount));
                     }
@@ -347,12 +347,12 @@ namespace WordTree
 
                     // Both control points lie halfway across, at start and end height, so the link
                     // leaves and enters horizontally.
-                    PointF startKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, rootPosition.Y); //zeichnet Knoten in HŲhe Anfang Kurve
+                    PointF startKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, rootPosition.Y); //zeichnet Knoten in Höhe Anfang Kurve
                     Point zoomedStartKnot = new Point(
                                                                 (int)((startKnot.X - zoomWindowLeft) * zoomFactor + zoomWindowHalfWidth),
                                                                 (int)((startKnot.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));
 
-                    PointF endKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, wordPosition.Y + wordFont.GetHeight(g) / 2); //zeichnet Knoten in HŲhe Ende Kurve
+                    PointF endKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, wordPosition.Y + wordFont.GetHeight(g) / 2); //zeichnet Knoten in Höhe Ende Kurve
                     Point zoomedEndKnot = new Point(
                                                                 (int)((endKnot.X - zoomWindowLeft) * zoomFactor + zoomWindowHalfWidth),
                                                                 (int)((endKnot.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));
@@ -417,7 +417,7 @@ namespace WordTree
             for (int i = 0; i < currentChildren.Count; i++)
             {
 
-                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, currentChildren.ElementAt(i).leafCount) / Math.Max(1, this.leafCount); // Hšhe der WortblŠtter zueinander
+                Single yHeightLeaf = (yMax - yMin) * Math.Max(1, currentChildren.ElementAt(i).leafCount) / Math.Max(1, this.leafCount); // Höhe der Wortblätter zueinander
 
                 Single yTmp = yCurrent;
                 yCurrent = yTmp + yHeightLeaf;
@@ -435,7 +435,7 @@ namespace WordTree
                 }
                 else
                 {
-                    //FontgrŲsse initial smaller -> gro§es Wort entsteht:
+                    //Fontgrösse initial smaller -> großes Wort entsteht:
                     wordFont = new Font(WordTree.font.FontFamily, parentFontSize * WordTree.fontScale);
                     wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, currentChildren.ElementAt(i).leafCount) / currentChildrenLeafCount));
                     f = new Font(WordTree.font.FontFamily, wordFont.SizeInPoints * zoomFactor);
@@ -500,7 +500,7 @@ namespace WordTree
         //Wie soll es sortiert werden?
         //0: !!nach Reihenfolge der Erstellung
         //1: alphabetisch
-        //2: nach HŠufigkeit des Wortes
+        //2: nach Häufigkeit des Wortes
         public void resort(int mode)
         {
             // Mode 2 depends on createFrequencySorting having filled the lists. Other values leave

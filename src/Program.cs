@@ -6,7 +6,7 @@ namespace WordTree
     static class Program
     {
         /// <summary>
-        /// Der Haupteinstiegspunkt fÅr die Anwendung.
+        /// Der Haupteinstiegspunkt für die Anwendung.
         /// </summary>
         [STAThread]
         static void Main()

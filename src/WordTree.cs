@@ -20,7 +20,7 @@ namespace WordTree
         public static Brush brush = new SolidBrush(Color.Black);
         public static float hspace = 20.0f;
 
-        public static int fontSizeCoding = 1; //Bestimmt die Art der Encodierung der FontgrŲsse
+        public static int fontSizeCoding = 1; //Bestimmt die Art der Encodierung der Fontgrösse
         public Node root;
         public Node lastSplitNode = null;
         public int animationAlpha = 255;
@@ -189,7 +189,7 @@ namespace WordTree
         //Wie soll es sortiert werden?
         //0: !!nach Reihenfolge der Erstellung
         //1: alphabetisch
-        //2: nach HŠufigkeit des Wortes
+        //2: nach Häufigkeit des Wortes
 
         public enum SortingOrder { Creational = 0, Alphabetical = 1, Frequency = 2 }
 
