@@ -534,7 +534,7 @@ namespace WordTree
                     wordTree.calcRootPosition();
                     // The Bezier scaling is set to the inverse of the leaf count. For example, 200
                     // leaves give 0.005.
-                    WordTree.bezierScaling = 1.0f / (float)wordTree.numLeaves;
+                    WordTree.bezierScaling = 1.0f / wordTree.numLeaves;
                     WordTree.busy = false;
                     panel1.Invalidate();
                 }

@@ -24,7 +24,7 @@ namespace WordTree
         private void trackBar1_Scroll(object sender, EventArgs e)
         {
             // Example: 250 gives 0.25; the panel is repainted with the new spacing.
-            WordTree.bezierScaling = (Single)this.trackBar1.Value / (Single)this.trackBar1.Maximum;
+            WordTree.bezierScaling = (Single)this.trackBar1.Value / this.trackBar1.Maximum;
             panel1.Invalidate();
         }
 

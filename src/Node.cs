@@ -145,7 +145,7 @@ namespace WordTree
 
             // Must be read before addChild: a new branch beside existing children adds a leaf,
             // while extending a leaf does not.
-            bool ret = (children.Count() > 0);
+            bool ret = (children.Count > 0);
 
             Node newChild = new Node(sentence[0]);
             this.addChild(newChild);
@@ -243,7 +243,7 @@ namespace WordTree
                             if (it.Current.markYellow)
                             {
                                 float length = g.MeasureString(it.Current.getWord(), f2).Width;
-                                g.FillRectangle(Brushes.Yellow, zoomedWordPosition.X, zoomedWordPosition.Y, length, (float)f2.Height);
+                                g.FillRectangle(Brushes.Yellow, zoomedWordPosition.X, zoomedWordPosition.Y, length, f2.Height);
                             }
                             if (WordTree.showLeafCount == true) g.DrawString(it.Current.getWord() + it.Current.leafCount, f2, brush, zoomedWordPosition);
                             else g.DrawString(it.Current.getWord(), f2, brush, zoomedWordPosition);
@@ -318,7 +318,7 @@ namespace WordTree
                                 if (it.Current.markYellow)
                                 {
                                     float length = g.MeasureString(it.Current.getWord(), f).Width;
-                                    g.FillRectangle(Brushes.Yellow, zoomedWordPosition.X, zoomedWordPosition.Y, length, (float)f.Height);
+                                    g.FillRectangle(Brushes.Yellow, zoomedWordPosition.X, zoomedWordPosition.Y, length, f.Height);
                                 }
                                 if (WordTree.showLeafCount == true) g.DrawString(it.Current.getWord() + it.Current.leafCount, f, brush, zoomedWordPosition);
                                 else g.DrawString(it.Current.getWord(), f, brush, zoomedWordPosition);
@@ -340,19 +340,19 @@ namespace WordTree
                                                                 (int)((startPointPosition.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));
 
 
-                    PointF endPointPosition = new PointF(wordPosition.X - 0, wordPosition.Y + wordFont.GetHeight(g) / 2);
+                    PointF endPointPosition = new PointF(wordPosition.X, wordPosition.Y + wordFont.GetHeight(g) / 2);
                     Point zoomedEndPointPosition = new Point(
                                                                 (int)((endPointPosition.X - zoomWindowLeft) * zoomFactor + zoomWindowHalfWidth),
                                                                 (int)((endPointPosition.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));
 
                     // Both control points lie halfway across, at start and end height, so the link
                     // leaves and enters horizontally.
-                    PointF startKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, rootPosition.Y); //zeichnet Knoten in Höhe Anfang Kurve
+                    PointF startKnot = new PointF((wordPosition.X + xEndOfPrevious) / 2, rootPosition.Y); //zeichnet Knoten in Höhe Anfang Kurve
                     Point zoomedStartKnot = new Point(
                                                                 (int)((startKnot.X - zoomWindowLeft) * zoomFactor + zoomWindowHalfWidth),
                                                                 (int)((startKnot.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));
 
-                    PointF endKnot = new PointF((wordPosition.X - 0 + xEndOfPrevious) / 2, wordPosition.Y + wordFont.GetHeight(g) / 2); //zeichnet Knoten in Höhe Ende Kurve
+                    PointF endKnot = new PointF((wordPosition.X + xEndOfPrevious) / 2, wordPosition.Y + wordFont.GetHeight(g) / 2); //zeichnet Knoten in Höhe Ende Kurve
                     Point zoomedEndKnot = new Point(
                                                                 (int)((endKnot.X - zoomWindowLeft) * zoomFactor + zoomWindowHalfWidth),
                                                                 (int)((endKnot.Y - zoomWindowTop) * zoomFactor + zoomWindowHalfHeight));

@@ -115,7 +115,6 @@ namespace WordTree
 
             Font f = new Font(WordTree.font.FontFamily, WordTree.font.SizeInPoints);
             Font zoomedFont = new Font(f.FontFamily, f.SizeInPoints * zoomFactor);
-            Brush black = new SolidBrush(Color.Black);
 
             // Undoes the centring in calcRootPosition, so the band starts at 0 while leafCount is
             // unchanged.
@@ -128,8 +127,8 @@ namespace WordTree
 
             if (visible && zoomedFont.GetHeight(g) > 0.5)
             {
-                if (showLeafCount == true) g.DrawString(root.getWord() + numLeaves.ToString(), zoomedFont, black, zoomedRootPosition);
-                else g.DrawString(root.getWord(), zoomedFont, black, zoomedRootPosition);
+                if (showLeafCount == true) g.DrawString(root.getWord() + numLeaves.ToString(), zoomedFont, brush, zoomedRootPosition);
+                else g.DrawString(root.getWord(), zoomedFont, brush, zoomedRootPosition);
             }
 
             if (displayList != null) displayList.addSourceTextElement(new DisplayNodeText(root.getWord(), rootPosition, f.Size));
@@ -140,10 +139,9 @@ namespace WordTree
             clippedBefore = false;
 
             int textLength = TextRenderer.MeasureText(root.getWord(), f).Width; 
-            root.drawAllChildren(g, this, new Point(rootPosition.X, rootPosition.Y + (int)(f.GetHeight() / 2)), textLength, rootY + 0, rootY + maxHeight, WordTree.font.Size, zoomFactor, zoomWindowLeft, zoomWindowTop, halfScreenX, halfScreenY, false, displayList, visible, drawMarkedChildrenAlpha);
+            root.drawAllChildren(g, this, new Point(rootPosition.X, rootPosition.Y + (int)(f.GetHeight() / 2)), textLength, rootY, rootY + maxHeight, WordTree.font.Size, zoomFactor, zoomWindowLeft, zoomWindowTop, halfScreenX, halfScreenY, false, displayList, visible, drawMarkedChildrenAlpha);
             f.Dispose();
             zoomedFont.Dispose();
-            black.Dispose();
 
         }
 
@@ -153,7 +151,6 @@ namespace WordTree
         /// </summary>
         public LinkedList<String> getSubtreeStringList(Graphics g, Int32 x, Int32 y, Single panelWidth, Single panelHeight, Single zoomFactor, Single zoomWindowLeft, Single zoomWindowTop)
         {
-            Single xMax = panelWidth;
             float maxHeight = (int)(root.leafCount * WordTree.font.Size * 2 * WordTree.fontScale);
             yMax = (int)panelHeight;
             Single halfScreenX = panelWidth / 2.0f;
@@ -182,7 +179,7 @@ namespace WordTree
                 return newFound;
             }
 
-            return root.findNode(g, this, x, y, new Point(rootPosition.X, rootPosition.Y + (int)(WordTree.font.GetHeight() / 2)), rootLength, rootY + 0, rootY + maxHeight, WordTree.font.Size, zoomFactor, zoomWindowLeft, zoomWindowTop, halfScreenX, halfScreenY);
+            return root.findNode(g, this, x, y, new Point(rootPosition.X, rootPosition.Y + (int)(WordTree.font.GetHeight() / 2)), rootLength, rootY, rootY + maxHeight, WordTree.font.Size, zoomFactor, zoomWindowLeft, zoomWindowTop, halfScreenX, halfScreenY);
 
         }
 
