@@ -63,9 +63,9 @@ namespace WordTree
             drawSolid = false;
             switch (WordTree.sortMode)
             {
-                case 0: this.currentChildren = children; break;
-                case 1: this.currentChildren = alphabeticallySortedChildren; break;
-                case 2: this.currentChildren = frequencySortedChildren; break;
+                case (int)WordTree.SortingOrder.Creational: this.currentChildren = children; break;
+                case (int)WordTree.SortingOrder.Alphabetical: this.currentChildren = alphabeticallySortedChildren; break;
+                case (int)WordTree.SortingOrder.Frequency: this.currentChildren = frequencySortedChildren; break;
             }
         }
 
@@ -507,9 +507,9 @@ namespace WordTree
             // the lists as they are.
             switch (mode)
             {
-                case 0: this.currentChildren = children; break;
-                case 1: this.currentChildren = alphabeticallySortedChildren; break;
-                case 2: this.currentChildren = frequencySortedChildren; break;
+                case (int)WordTree.SortingOrder.Creational: this.currentChildren = children; break;
+                case (int)WordTree.SortingOrder.Alphabetical: this.currentChildren = alphabeticallySortedChildren; break;
+                case (int)WordTree.SortingOrder.Frequency: this.currentChildren = frequencySortedChildren; break;
             }
             foreach (Node child in children) child.resort(mode);
         }
