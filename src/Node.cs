@@ -180,10 +180,10 @@ namespace WordTree
             Boolean tmpClipped = false;
 
             float yCurrent = yMin;
-            float currentChildrenLeafCount = 1;
+            float maxChildLeafCount = 1;
             foreach (Node child in currentChildren)
             {
-                if (child.leafCount > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
+                if (child.leafCount > maxChildLeafCount) maxChildLeafCount = child.leafCount;
             }
 
             IEnumerator<Node> it = currentChildren.GetEnumerator();
@@ -261,7 +261,7 @@ namespace WordTree
                     {
                         //Fontgrösse initial smaller -> großes Wort entsteht:
                         wordFont = new Font(WordTree.font.FontFamily, parentFontSize * WordTree.fontScale);
-                        wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, it.Current.leafCount) / currentChildrenLeafCount));
+                        wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, it.Current.leafCount) / maxChildLeafCount));
                     }
                     else
                     {
@@ -409,10 +409,10 @@ namespace WordTree
             if (children.Count == 0) return null; //Keine Kinder
 
             float yCurrent = yMin;
-            float currentChildrenLeafCount = 1;
+            float maxChildLeafCount = 1;
             foreach (Node child in currentChildren)
             {
-                if (child.leafCount > currentChildrenLeafCount) currentChildrenLeafCount = child.leafCount;
+                if (child.leafCount > maxChildLeafCount) maxChildLeafCount = child.leafCount;
             }
             for (int i = 0; i < currentChildren.Count; i++)
             {
@@ -437,7 +437,7 @@ namespace WordTree
                 {
                     //Fontgrösse initial smaller -> großes Wort entsteht:
                     wordFont = new Font(WordTree.font.FontFamily, parentFontSize * WordTree.fontScale);
-                    wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, currentChildren.ElementAt(i).leafCount) / currentChildrenLeafCount));
+                    wordFont = new Font(wordFont.FontFamily, Math.Min(parentFontSize, wordFont.Size + WordTree.resizeableFontSize * Math.Max(1, currentChildren.ElementAt(i).leafCount) / maxChildLeafCount));
                     f = new Font(WordTree.font.FontFamily, wordFont.SizeInPoints * zoomFactor);
 
                     //(der angezeigte Wort-Teil ist nur der Restteil)x berechnen
