@@ -31,7 +31,7 @@ namespace WordTree
         private System.Windows.Forms.FontDialog fontDialog1;
         private System.Windows.Forms.ToolStripMenuItem bearbeitenToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem suchenToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem nToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem naechstesResultatToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem vorherigesResultatToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem bezierkurvenToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem ansichtToolStripMenuItem;
@@ -98,7 +98,7 @@ namespace WordTree
 			this.ganzenBaumZeigenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.bearbeitenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.suchenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.nToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.naechstesResultatToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.vorherigesResultatToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.optionenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
@@ -226,7 +226,7 @@ namespace WordTree
 			// 
 			this.bearbeitenToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.suchenToolStripMenuItem,
-            this.nToolStripMenuItem,
+            this.naechstesResultatToolStripMenuItem,
             this.vorherigesResultatToolStripMenuItem});
 			this.bearbeitenToolStripMenuItem.Name = "bearbeitenToolStripMenuItem";
 			this.bearbeitenToolStripMenuItem.Size = new System.Drawing.Size(54, 20);
@@ -241,13 +241,13 @@ namespace WordTree
 			this.suchenToolStripMenuItem.Text = "Suchen";
 			this.suchenToolStripMenuItem.Click += new System.EventHandler(this.suchenToolStripMenuItem_Click);
 			// 
-			// nToolStripMenuItem
+			// naechstesResultatToolStripMenuItem
 			// 
-			this.nToolStripMenuItem.Name = "nToolStripMenuItem";
-			this.nToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.F3;
-			this.nToolStripMenuItem.Size = new System.Drawing.Size(198, 22);
-			this.nToolStripMenuItem.Text = "Naechstes Resultat";
-			this.nToolStripMenuItem.Click += new System.EventHandler(this.nToolStripMenuItem_Click);
+			this.naechstesResultatToolStripMenuItem.Name = "naechstesResultatToolStripMenuItem";
+			this.naechstesResultatToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.F3;
+			this.naechstesResultatToolStripMenuItem.Size = new System.Drawing.Size(198, 22);
+			this.naechstesResultatToolStripMenuItem.Text = "Naechstes Resultat";
+			this.naechstesResultatToolStripMenuItem.Click += new System.EventHandler(this.naechstesResultatToolStripMenuItem_Click);
 			// 
 			// vorherigesResultatToolStripMenuItem
 			// 
@@ -958,7 +958,7 @@ namespace WordTree
             }
         }
 
-        private void nToolStripMenuItem_Click(object sender, EventArgs e)
+        private void naechstesResultatToolStripMenuItem_Click(object sender, EventArgs e)
         {
             gotoNextSearchPosition();
             panel1.Invalidate();

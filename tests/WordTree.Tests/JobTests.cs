@@ -139,7 +139,7 @@ namespace WordTree.Tests
             Assert.True(hits.Length >= 2);
             Assert.Equal(hits[0].X - Panel.Width / 2, Get<float>(form, "zoomWindowLeft"));
 
-            Call("nToolStripMenuItem_Click");
+            Call("naechstesResultatToolStripMenuItem_Click");
             Assert.Equal(hits[1].Y - Panel.Height / 2, Get<float>(form, "zoomWindowTop"));
             Call("vorherigesResultatToolStripMenuItem_Click");
             Assert.Equal(hits[0].Y - Panel.Height / 2, Get<float>(form, "zoomWindowTop"));
