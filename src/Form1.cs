@@ -652,13 +652,13 @@ namespace WordTree
                 {
                     if (Form1.playAlphaAnimation)
                     {
-                        float wordTreeAlphaSpeedDivisor;
-                        if (wordTree.numLeaves < 100) wordTreeAlphaSpeedDivisor = 0.8f;
-                        else if (wordTree.numLeaves < 300) wordTreeAlphaSpeedDivisor = 0.6f;
-                        else if (wordTree.numLeaves < 1000) wordTreeAlphaSpeedDivisor = 0.5f;
-                        else if (wordTree.numLeaves < 5000) wordTreeAlphaSpeedDivisor = 0.3f;
-                        else wordTreeAlphaSpeedDivisor = 0.1f;
-                        wordTree.animationAlpha = (int)(wordTree.animationAlpha * wordTreeAlphaSpeedDivisor);
+                        float wordTreeAlphaSpeedFactor;
+                        if (wordTree.numLeaves < 100) wordTreeAlphaSpeedFactor = 0.8f;
+                        else if (wordTree.numLeaves < 300) wordTreeAlphaSpeedFactor = 0.6f;
+                        else if (wordTree.numLeaves < 1000) wordTreeAlphaSpeedFactor = 0.5f;
+                        else if (wordTree.numLeaves < 5000) wordTreeAlphaSpeedFactor = 0.3f;
+                        else wordTreeAlphaSpeedFactor = 0.1f;
+                        wordTree.animationAlpha = (int)(wordTree.animationAlpha * wordTreeAlphaSpeedFactor);
                         wordTree.render(e.Graphics, panel1.Width - 1, panel1.Height - 1, zoomFactor, zoomWindowLeft, zoomWindowTop, null, true, false);//plot with alpha slope
                         panel1.Invalidate();
                         // When the fade-out ends, the old and new trees are each rendered once
@@ -720,17 +720,17 @@ namespace WordTree
                     }
                     else if (Form1.playAlphaAnimation)
                     {
-                        float wordTreeAlphaSpeedDivisor;
-                        if (wordTree.numLeaves < 100) wordTreeAlphaSpeedDivisor = 0.8f;
-                        else if (wordTree.numLeaves < 300) wordTreeAlphaSpeedDivisor = 0.6f;
-                        else if (wordTree.numLeaves < 1000) wordTreeAlphaSpeedDivisor = 0.5f;
-                        else if (wordTree.numLeaves < 5000) wordTreeAlphaSpeedDivisor = 0.3f;
-                        else wordTreeAlphaSpeedDivisor = 0.1f;
+                        float wordTreeAlphaSpeedFactor;
+                        if (wordTree.numLeaves < 100) wordTreeAlphaSpeedFactor = 0.8f;
+                        else if (wordTree.numLeaves < 300) wordTreeAlphaSpeedFactor = 0.6f;
+                        else if (wordTree.numLeaves < 1000) wordTreeAlphaSpeedFactor = 0.5f;
+                        else if (wordTree.numLeaves < 5000) wordTreeAlphaSpeedFactor = 0.3f;
+                        else wordTreeAlphaSpeedFactor = 0.1f;
                         // The same factors are used, inverted, so alpha grows each frame. For
                         // example, 10 with factor 0.5 runs 20, 40, 80, 160, 320. Values above 250
                         // are clamped to 255 and end the fade.
-                        wordTreeAlphaSpeedDivisor = 1.0f / wordTreeAlphaSpeedDivisor;
-                        newWordTree.animationAlpha = (int)Math.Ceiling(newWordTree.animationAlpha * wordTreeAlphaSpeedDivisor);
+                        wordTreeAlphaSpeedFactor = 1.0f / wordTreeAlphaSpeedFactor;
+                        newWordTree.animationAlpha = (int)Math.Ceiling(newWordTree.animationAlpha * wordTreeAlphaSpeedFactor);
                         if (newWordTree.animationAlpha > 250) newWordTree.animationAlpha = 255;
                         newWordTree.render(e.Graphics, panel1.Width - 1, panel1.Height - 1, zoomFactor, zoomWindowLeft, zoomWindowTop, null, true, true);
                         panel1.Invalidate();
